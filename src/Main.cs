@@ -95,7 +95,7 @@ namespace update
             {
                 if (File.Exists(versionXml.name + ".exe"))
                 {
-                    Process.Start(versionXml.name);
+                    Process.Start(versionXml.name + ".exe");
                 }
                 this.Close();
                 this.Dispose();
@@ -124,13 +124,20 @@ namespace update
             Process[] currentProcesses = Process.GetProcesses();
             foreach (var item in currentProcesses)
             {
-                if (item.ProcessName.ToLower() == versionXml.name)
+                try
                 {
-                    for (int i = 0; i < item.Threads.Count; i++)
+                    if (item.ProcessName.ToLower() == versionXml.name)
                     {
-                        item.Threads[i].Dispose();
+                        for (int i = 0; i < item.Threads.Count; i++)
+                        {
+                            item.Threads[i]?.Dispose();
+                        }
+                        item.Kill();
                     }
-                    item.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                    // 进程已退出
                 }
             }
         }
