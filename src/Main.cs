@@ -74,8 +74,11 @@ namespace update
                     {
                         stSave.Write(bytBuffer, 0, iBytSize);
                         length += iBytSize;
-                        int percentage = Convert.ToInt32(((double)length / (double)contentLength) * 100.0);
-                        this.bgwDownload.ReportProgress(percentage);
+                        if (contentLength > 0)
+                        {
+                            int percentage = Convert.ToInt32(((double)length / (double)contentLength) * 100.0);
+                            this.bgwDownload.ReportProgress(percentage);
+                        }
                     }
                     responseStream.Close();
                     stSave.Flush();
@@ -93,15 +96,19 @@ namespace update
         {
             if (success)
             {
-                if (File.Exists(versionXml.name + ".exe"))
+                string exePath = Application.StartupPath + "/" + versionXml.name + ".exe";
+                if (File.Exists(exePath))
                 {
-                    Process.Start(versionXml.name + ".exe");
+                    Process.Start(exePath);
                 }
                 this.Close();
                 this.Dispose();
                 File.Delete(localXmlFile);
             }
-            lMessage.Text = "升级失败！";
+            else
+            {
+                lMessage.Text = "升级失败！";
+            }
         }
 
         private void bgwDownload_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -69,8 +69,11 @@ namespace update.Tests
             File.Delete(xmlPath);
         }
 
-        [Fact]
-        public void UpgradeClosesProgramDownloadsPackageAndRestartsIt()
+        // Chunked: the server sends no length; past 21 MB the percentage overflowed and the upgrade failed.
+        [Theory]
+        [InlineData(50000, false)]
+        [InlineData(22000000, true)]
+        public void UpgradeClosesProgramDownloadsPackageAndRestartsIt(int size, bool chunked)
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -78,10 +81,11 @@ namespace update.Tests
             File.Copy("/bin/sleep", running);
             Process program = Process.Start(running, "60");
             string marker = Path.Combine(dir, "restarted");
-            File.WriteAllText("updtarget.exe", "#!/bin/sh\necho > " + marker + "\n");
-            Process.Start("chmod", "+x updtarget.exe").WaitForExit();
+            string restart = Path.Combine(Application.StartupPath, "updtarget.exe");
+            File.WriteAllText(restart, "#!/bin/sh\necho > " + marker + "\n");
+            Process.Start("chmod", "+x " + restart).WaitForExit();
 
-            byte[] package = new byte[50000];
+            byte[] package = new byte[size];
             new Random(1).NextBytes(package);
             int port = FreePort();
             var server = new HttpListener();
@@ -94,7 +98,8 @@ namespace update.Tests
                     while (true)
                     {
                         var context = server.GetContext();
-                        context.Response.ContentLength64 = package.Length;
+                        if (chunked) context.Response.SendChunked = true;
+                        else context.Response.ContentLength64 = package.Length;
                         context.Response.OutputStream.Write(package, 0, package.Length);
                         context.Response.Close();
                     }
@@ -112,7 +117,7 @@ namespace update.Tests
             Assert.False(File.Exists(xmlPath));
             for (int i = 0; i < 50 && !File.Exists(marker); i++) Thread.Sleep(100);
             Assert.True(File.Exists(marker));
-            File.Delete("updtarget.exe");
+            File.Delete(restart);
         }
 
         [Fact]
