@@ -58,8 +58,8 @@ namespace update
         {
             try
             {
-                string url = versionXml.url.Substring(versionXml.url.LastIndexOf('/') + 1);
-                string localPath = Application.StartupPath + "/" + url;
+                string fileName = versionXml.url.Substring(versionXml.url.LastIndexOf('/') + 1);
+                string localPath = Application.StartupPath + "/" + fileName;
                 var request = (HttpWebRequest)WebRequest.Create(versionXml.url);
                 var response = request.GetResponse();
                 var contentLength = response.ContentLength;
