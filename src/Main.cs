@@ -63,7 +63,7 @@ namespace update
                 var request = (HttpWebRequest)WebRequest.Create(versionXml.url);
                 var response = request.GetResponse();
                 var contentLength = response.ContentLength;
-                var responseStream = request.GetResponse().GetResponseStream();
+                var responseStream = response.GetResponseStream();
 
                 using (Stream stSave = new FileStream(localPath, FileMode.Create))
                 {
