@@ -76,7 +76,7 @@ namespace update
                         length += iBytSize;
                         if (contentLength > 0)
                         {
-                            int percentage = Convert.ToInt32(((double)length / (double)contentLength) * 100.0);
+                            int percentage = Convert.ToInt32(((double)length / contentLength) * 100.0);
                             this.bgwDownload.ReportProgress(percentage);
                         }
                     }
