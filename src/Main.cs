@@ -20,10 +20,9 @@ namespace update
 
             try
             {
-                string localPath = Application.StartupPath + "\\" + "update.xml";
-                if (File.Exists(localPath))
+                if (File.Exists(localXmlFile))
                 {
-                    XmlFiles file = new XmlFiles(localPath);
+                    XmlFiles file = new XmlFiles(localXmlFile);
                     var info = file.FindNode("//info");
                     var version = file.FindNode("//version");
                     var description = file.FindNode("//description");
